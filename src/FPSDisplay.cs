@@ -1,0 +1,36 @@
+/*
+ * Shows a smoothed frame time and frame rate. Each frame blends a tenth of the new unscaled delta
+ * into deltaTime, so a steady 0.02 s reads "20.0 ms (50 fps)".
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FPSDisplay : MonoBehaviour
+{
+	private Text fpsdisplaytext;
+
+	private float deltaTime;
+
+	public FPSDisplay()
+	{
+	}
+
+	private void Awake()
+	{
+		this.fpsdisplaytext = base.GetComponent<Text>();
+	}
+
+	private void DisplayTime()
+	{
+		float single = this.deltaTime * 1000f;
+		float single1 = 1f / this.deltaTime;
+		string str = string.Format("{0:0.0} ms ({1:0.} fps)", single, single1);
+		this.fpsdisplaytext.text = str;
+	}
+
+	private void Update()
+	{
+		this.deltaTime = this.deltaTime + (Time.unscaledDeltaTime - this.deltaTime) * 0.1f;
+		this.DisplayTime();
+	}
+}

@@ -1,0 +1,55 @@
+/*
+ * Moves a Rigidbody-driven body across the world X/Z plane with W, A, S and D, and gives its
+ * material a random opaque colour when R is pressed. Update polls both inputs every frame.
+ */
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class Player : MonoBehaviour {
+    public float speed = 10f;
+
+    void Awake(){
+    }
+
+    private void Update() {
+        InputMovement();
+        InputColorChange();
+    }
+
+    private void InputMovement() {
+        if (Input.GetKey(KeyCode.W))
+        {
+            // Directions are world axes, not the body's facing. At speed 10 and a 0.02 s frame,
+            // each held key moves it 0.2 units, and opposite keys cancel out.
+            GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position + (Vector3.forward * speed * Time.deltaTime));
+        }
+
+        if (Input.GetKey(KeyCode.S))
+        {
+            GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position - (Vector3.forward * speed * Time.deltaTime));
+        }
+
+        if (Input.GetKey(KeyCode.D))
+        {
+            GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position + (Vector3.right * speed * Time.deltaTime));
+        }
+
+        if (Input.GetKey(KeyCode.A))
+        {
+            GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position - (Vector3.right * speed * Time.deltaTime));
+        }
+    }
+
+	private void InputColorChange() {
+		if (Input.GetKeyDown(KeyCode.R))
+		{
+			ChangeColorTo(new Vector3(Random.Range(0f,1f),Random.Range(0f,1f),Random.Range(0f,1f)));
+		}
+    }
+
+    [RPC]
+    void ChangeColorTo(Vector3 color)
+    {
+        GetComponent<Renderer>().material.color = new Color(color.x, color.y, color.z, 1.0f);
+    }
+}
