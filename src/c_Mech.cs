@@ -337,7 +337,7 @@ public class c_Mech : ControlledObj {
             else
                 return;
         }
-        if (b.oftype == Boon.BoonType.hull) {
+        if (b.oftype == Boon.BoonType.armor) {
             if (materiel.hull >= materiel.maxhull * g_GameManager.gm.basehullmulti + materiel.maxhull * g_GameManager.gm.overhullmulti)
                 return;
             materiel.AddBoon(b.val);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class d_antiMateriel : MonoBehaviour {
     public DamageDealer damagedealer; //root
-    public enum projType { bullet, cannon, rocket, knife};
+    public enum projType { bullet, cannon, rocket, knife, arty};
     public projType type;
     public bool sustained;
     private buckstop buckstop;
