@@ -113,7 +113,7 @@ namespace Example
 			// The mech
 			GameObject mech = Obj("Mech", root).Layer(Mechs);
 			mech.Add<Rigidbody>();
-			CapsuleCollider capsule = mech.Add<CapsuleCollider>(c => { c.center = new Vector3(0, 1, 0); c.radius = 1; c.height = 2; });
+			CapsuleCollider capsule = mech.Add<CapsuleCollider>(c => { c.center = new Vector3(0, 1.5f, 0); c.radius = 1.5f; c.height = 3; });
 			mech.Add<buckstop>();
 			Obj("Materiel", mech).Add<d_Materiel>();
 			GameObject mapIcon = Obj("MapIcon", mech, 0, 5, 0).Layer(MapBase);
@@ -128,7 +128,7 @@ namespace Example
 			Mesh(hips, "LegR", jointMat, 0.5f, -0.5f, 0);
 			legs.Add<m_Mech>(m => { m.cc = capsule; m.point = groundPoint.transform; m.cube = slopeCube.transform; m.mask = Mask(Default); });
 
-			GameObject dronePitch = Obj("DronePitch", mech, 0, 2.5f, 0), droneLoc = Obj("DroneLoc", dronePitch, 0, 1, -6);
+			GameObject dronePitch = Obj("DronePitch", mech, 0, 2, 0), droneLoc = Obj("DroneLoc", dronePitch, 0, 0.5f, -6);
 			GameObject camMount = Obj("CamMount", droneLoc), aimLoc = Obj("AimLoc", camMount);
 			GameObject deadRot = Obj("DeadRot", mech, 0, 8, -8).Turn(40, 0, 0);
 			GameObject torso = Obj("Torso", mech, 0, 1.5f, 0);
@@ -144,7 +144,7 @@ namespace Example
 				p.Add<BoxCollider>(b => { b.size = new Vector3(1.6f, 1.2f, 1.4f); b.enabled = false; });
 			}
 			GameObject[] plates = { Mesh(frame, "Overhull1", armorMat, 0, 0.7f, 0), Mesh(frame, "Overhull2", armorMat, 0, -0.7f, 0) };
-			GameObject arm = Mesh(frame, "ArmR", jointMat, 1.3f, 0, 0);
+			GameObject arm = Mesh(frame, "ArmR", jointMat, 1.6f, 0, 0);
 			Animator armAnimator = arm.Add<Animator>();
 			arm.Add<EventCaller>();
 			// The blade arm's clips call EventCaller: drawing readies the blade, slashing heats it.
@@ -154,14 +154,14 @@ namespace Example
 			armAnimator.AddEvent("Draw", false, 0.3f, "DettachBlade");
 			armAnimator.AddEvent("Slash", true, 0, "BladeHot");
 			armAnimator.AddEvent("Slash", false, 0, "BladeWarm");
-			GameObject hand = Obj("Hand", arm, 0, 0, 1);
+			GameObject hand = Obj("Hand", arm, 0, 0, 1).Turn(0, -90, 0);
 
 			// Weapons
 			GameObject weapons = Obj("Weapons", torso);
 			GameObject fcsTarget = Obj("FcsTarget", weapons);
-			d_wep_Gun mg = Gun(weapons, "MG", 0.9f, 0, 0.5f, bullet, casing, true, 30, 3, 0.1f, 3, true);
-			d_wep_Gun cannon = Gun(weapons, "Cannon", -0.9f, 0, 0.5f, cannonShell, casing, false, 5, 2, 1, 4, false);
-			d_wep_Gun rockets = Gun(weapons, "Rockets", 0, 0.8f, 0.3f, rocket, null, false, 4, 2, 0.5f, 5, false);
+			d_wep_Gun mg = Gun(weapons, "MG", 1, 0, 0.5f, bullet, casing, true, 30, 3, 0.1f, 3, true);
+			d_wep_Gun cannon = Gun(weapons, "Cannon", -1, 0, 0.5f, cannonShell, casing, false, 5, 2, 1, 4, false);
+			d_wep_Gun rockets = Gun(weapons, "Rockets", 0, 1, 0.3f, rocket, null, false, 4, 2, 0.5f, 5, false);
 			GameObject holster = Obj("Holster", torso, 0, 0.5f, -1.2f), bladeMesh = Obj("BladeMesh", holster);
 			GameObject cold = Mesh(bladeMesh, "Cold", Mat("BladeCold")), warm = Mesh(bladeMesh, "Warm", Mat("BladeWarm")).Off(), hot = Mesh(bladeMesh, "Hot", Mat("BladeHot")).Off();
 			GameObject edge = Obj("Edge", hot, 0, 0, 1).Layer(Projectiles);

@@ -36,6 +36,13 @@ namespace Example
 		{
 			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) return;
+			try { Command(words, line); }
+			catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { output.WriteLine("? " + e.Message); }
+			PrintScreen();
+		}
+
+		void Command(string[] words, string line)
+		{
 			switch (words[0])
 			{
 				case "wait":
@@ -60,7 +67,6 @@ namespace Example
 					Frames(n > 0 ? n : 1, n > 0 ? words.Skip(1) : words);
 					break;
 			}
-			PrintScreen();
 		}
 
 		// Key names (Escape, Alpha2, Mouse1), button names (Fire1), pad inputs (pad1.A, pad1.Up) and
