@@ -9,7 +9,7 @@ using static Example.Build;
 
 namespace Example
 {
-	class Match
+	partial class Match
 	{
 		public GameObject prefabs, arena, player, manager, rules, spawner, canvas;
 		public GameObject impact, explosion, bullet, cannonShell, rocket, casing, smallArmor, largeArmor, fuelCan, logRow;
