@@ -189,7 +189,7 @@ namespace Example
 				c.overhullplates = plates; c.camMount = camMount.transform;
 				c.rotObjdrone = dronePitch.transform; c.droneloc = droneLoc.transform;
 				c.rotObjcockpit = cockpitPitch.transform; c.cockpitloc = cockpitLoc.transform; c.deadrotObj = deadRot.transform;
-				c.deathsplosion = explosion; c.ragdollRoot = frame; c.boons = new[] { smallArmor, largeArmor, fuelCan }; c.onDestruct = new[] { frame };
+				c.deathsplosion = explosion; c.ragdollRoot = frame; c.boons = new[] { smallArmor, largeArmor, fuelCan }; c.onDestruct = new[] { hips, weapons };
 			});
 
 			ui.Add<p_UIandCam>(u =>
