@@ -134,10 +134,11 @@ namespace Example
 				foreach (Text t in g.GetComponents<Component>().OfType<Text>())
 				{
 					bool visible = g.activeInHierarchy && t.enabled;
+					string text = t.text ?? "";
 					bool known = shown.TryGetValue(t, out var before);
-					if (known ? before.visible != visible || visible && before.text != t.text : visible && t.text != "")
-						output.WriteLine(Path(g) + ": " + (visible ? t.text : "(hidden)"));
-					shown[t] = (t.text, visible);
+					if (known ? before.visible != visible || visible && before.text != text : visible && text != "")
+						output.WriteLine(Path(g) + ": " + (visible ? text : "(hidden)"));
+					shown[t] = (text, visible);
 				}
 			string now = string.Join(" | ", Engine.guiButtons);
 			if (now != buttons) output.WriteLine("buttons: " + (now == "" ? "(none)" : now));
