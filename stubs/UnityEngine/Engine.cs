@@ -135,6 +135,7 @@ namespace UnityEngine
 				Dispatch("FixedUpdate");
 				Physics.Step(Time.deltaTime);
 			}
+			Dispatch("Start");
 			Dispatch("Update");
 			foreach (Coroutine co in coroutines.ToArray())
 			{
@@ -162,6 +163,8 @@ namespace UnityEngine
 			}
 		}
 
+		// Components that come alive during Update wait for the next frame's Start pass before they
+		// get per-frame messages.
 		static void Dispatch(string message)
 		{
 			foreach (GameObject g in objects.ToArray())
@@ -170,12 +173,12 @@ namespace UnityEngine
 				foreach (Component c in g.components.ToArray())
 				{
 					if (!Live(c)) continue;
-					if (!c.started)
+					if (message != "Start") { if (c.started) Send(c, message); }
+					else if (!c.started)
 					{
 						c.started = true;
 						Send(c, "Start");
 					}
-					if (message != "Start" && Live(c)) Send(c, message);
 				}
 			}
 		}
