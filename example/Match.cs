@@ -23,6 +23,7 @@ namespace Example
 			Arena(parent);
 			player = PlayerTemplate(parent);
 			Manager(parent);
+			Extras();
 		}
 
 		void Prefabs(GameObject parent)

@@ -172,6 +172,7 @@ namespace Example
 			switch (v)
 			{
 				case null: return "null";
+				case Material m when !m.color.Equals(Color.white): return m.name + " " + m.color;
 				case UnityEngine.Object o: return o ? o.name : "null";
 				case float f: return f.ToString("0.###", CultureInfo.InvariantCulture);
 				case string s: return "\"" + s + "\"";

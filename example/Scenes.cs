@@ -13,6 +13,7 @@ namespace Example
 		{
 			SceneManager.Register("RootScene", RootScene);
 			SceneManager.Register("FreeForAll", FreeForAll);
+			SceneManager.Register("Sandbox", Sandbox.Scene);
 		}
 
 		public static void FreeForAll()
@@ -33,9 +34,9 @@ namespace Example
 			Slider slider = Obj("Slider", panel).Add<Slider>();
 			menu.Add<g_GUIroot>(g =>
 			{
-				g.buttonText = new[] { "Free For All" };
-				g.sceneName = new[] { "FreeForAll" };
-				g.buttonHeight = new[] { 0 };
+				g.buttonText = new[] { "Free For All", "Sandbox" };
+				g.sceneName = new[] { "FreeForAll", "Sandbox" };
+				g.buttonHeight = new[] { 0, 60 };
 				g.sliderpanel = panel; g.slider = slider; g.actualgame = game;
 			});
 		}
