@@ -95,7 +95,7 @@ namespace Program.Tests
 			game.Do("5 pad1.Back pad1.RightBumper");
 			Assert.Equal(0, Obj("LiveFire").transform.childCount);
 			game.Do("pad1.Up");
-			Assert.EndsWith(Hud + "CockpitCanvas/Weapon: MG:30/3\n", game.Out.Replace("\r", ""));
+			Assert.Equal("MG:30/3", Text(Hud + "CockpitCanvas/Weapon"));
 		}
 
 		[Fact]
