@@ -310,7 +310,6 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly) continue;
 					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.IsNotSerialized) continue;
 					f.SetValue(dst, MapValue(f.GetValue(src), map));
 				}
 			}
