@@ -115,7 +115,7 @@ namespace Example
 			mech.Add<Rigidbody>();
 			CapsuleCollider capsule = mech.Add<CapsuleCollider>(c => { c.center = new Vector3(0, 1.5f, 0); c.radius = 1.5f; c.height = 3; });
 			mech.Add<buckstop>();
-			Obj("Materiel", mech).Add<d_Materiel>();
+			Obj("Materiel", mech, 0, 1.5f, 0).Add<d_Materiel>();
 			GameObject mapIcon = Obj("MapIcon", mech, 0, 5, 0).Layer(MapBase);
 			mapIcon.Add<MeshRenderer>();
 

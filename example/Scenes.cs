@@ -13,6 +13,7 @@ namespace Example
 		{
 			SceneManager.Register("RootScene", RootScene);
 			SceneManager.Register("FreeForAll", FreeForAll);
+			SceneManager.Register("Mission", Match.Mission);
 		}
 
 		public static void FreeForAll()
@@ -33,9 +34,9 @@ namespace Example
 			Slider slider = Obj("Slider", panel).Add<Slider>();
 			menu.Add<g_GUIroot>(g =>
 			{
-				g.buttonText = new[] { "Free For All" };
-				g.sceneName = new[] { "FreeForAll" };
-				g.buttonHeight = new[] { 0 };
+				g.buttonText = new[] { "Free For All", "Mission" };
+				g.sceneName = new[] { "FreeForAll", "Mission" };
+				g.buttonHeight = new[] { 0, 60 };
 				g.sliderpanel = panel; g.slider = slider; g.actualgame = game;
 			});
 		}
