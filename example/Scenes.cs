@@ -13,6 +13,7 @@ namespace Example
 		{
 			SceneManager.Register("RootScene", RootScene);
 			SceneManager.Register("FreeForAll", FreeForAll);
+			SceneManager.Register("Mission", Match.Mission);
 			SceneManager.Register("Sandbox", Sandbox.Scene);
 		}
 
@@ -34,9 +35,9 @@ namespace Example
 			Slider slider = Obj("Slider", panel).Add<Slider>();
 			menu.Add<g_GUIroot>(g =>
 			{
-				g.buttonText = new[] { "Free For All", "Sandbox" };
-				g.sceneName = new[] { "FreeForAll", "Sandbox" };
-				g.buttonHeight = new[] { 0, 60 };
+				g.buttonText = new[] { "Free For All", "Mission", "Sandbox" };
+				g.sceneName = new[] { "FreeForAll", "Mission", "Sandbox" };
+				g.buttonHeight = new[] { 0, 60, 120 };
 				g.sliderpanel = panel; g.slider = slider; g.actualgame = game;
 			});
 		}
