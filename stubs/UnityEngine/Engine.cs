@@ -172,6 +172,8 @@ namespace UnityEngine
 					if (!Live(c)) continue;
 					if (!c.started)
 					{
+						// Woken in this frame's later phases: Start waits for the next frame's Start pass.
+						if (message != "Start") continue;
 						c.started = true;
 						Send(c, "Start");
 					}
