@@ -141,6 +141,7 @@ namespace Program.Tests
 			Transform row = log.GetChild(0);
 			Match merged = Regex.Match(row.GetComponentsInChildren<Text>()[2].text, @"^(\d+)d-(\d+)knife$");
 			Assert.Equal(1, log.childCount);
+			// One row for the whole run: each knife hit does 100 / 3 x 0.02.
 			Assert.Equal(Mathf.RoundToInt(int.Parse(merged.Groups[2].Value) * 2 / 3f), int.Parse(merged.Groups[1].Value));
 			Assert.InRange(int.Parse(merged.Groups[2].Value), 100, 200);
 			Assert.Equal(Color.gray, row.GetComponent<Image>().color);
