@@ -211,7 +211,9 @@ namespace Example
 			bool fullAuto, int magsize, int magcount, float rechamber, float remag, bool loop)
 		{
 			GameObject g = Mesh(parent, name, Mat("Gunmetal"), x, y, z);
-			GameObject muzzle = Obj("Muzzle", g, 0, 0, 1.2f), port = Obj("EjectPort", g, 0.2f, 0.1f, 0);
+			// Casings leave on the outer side, clear of the mech's own collider.
+			float side = x < 0 ? -1 : 1;
+			GameObject muzzle = Obj("Muzzle", g, 0, 0, 1.2f), port = Obj("EjectPort", g, 0.7f * side, 0.1f, 0).Turn(0, 0, -60 * side);
 			GameObject flash = Mesh(muzzle, "Flash", Mat("Flash"));
 			g.Add<MultiAudioSource>(a => { a.AudioClip = new AudioClip(name + "Fire"); a.Loop = loop; });
 			return g.Add<d_wep_Gun>(w =>

@@ -116,7 +116,7 @@ namespace Program.Tests
 			Assert.Contains("Player/UIandCam/HUD/CockpitCanvas/Fuel: Fuel:99", game.Out);
 			game.Do("H R", "M");
 			Assert.Contains("Player/UIandCam/HUD/Hull: Hull:300/100", game.Out);
-			Assert.EndsWith("MeleeInstakill: Normal Melee\n", game.Out);
+			Assert.Equal("Normal Melee", Text("GameManager/Canvas/Tuning/MeleeInstakill"));
 		}
 
 		[Fact]
@@ -159,7 +159,7 @@ namespace Program.Tests
 			game.Do("Escape", "call GameManager BackToMain", "wait 1");
 			Assert.Equal("RootScene", SceneManager.GetActiveScene().name);
 			Assert.Equal(1, Time.timeScale);
-			Assert.EndsWith("buttons: Free For All\n", game.Out);
+			Assert.Contains("Free For All", Engine.guiButtons);
 		}
 
 		[Fact]
@@ -170,7 +170,8 @@ namespace Program.Tests
 			var centers = g_GameManager.gm.spawnmanager.easyspawnspots.Select(s => s.position).ToList();
 			var at = g_GameManager.gm.playerControllers.Select(p => centers.FindIndex(c => Vector3.Distance(c, p.co.transform.position) < 0.01f));
 			Assert.Equal(new[] { 0, 1, 2, 3 }, at.OrderBy(i => i));
-			Assert.EndsWith("CenterSpawn: Spawn in Outskirts\n", game.Do("C").Out);
+			game.Do("C");
+			Assert.Equal("Spawn in Outskirts", Text("GameManager/Canvas/Tuning/CenterSpawn"));
 		}
 	}
 }

@@ -176,8 +176,6 @@ namespace UnityEngine
 					if (message != "Start") { if (c.started) Send(c, message); }
 					else if (!c.started)
 					{
-						// Woken in this frame's later phases: Start waits for the next frame's Start pass.
-						if (message != "Start") continue;
 						c.started = true;
 						Send(c, "Start");
 					}
