@@ -504,9 +504,9 @@ public class g_GameManager : MonoBehaviour {
                 else
                 {
                     // A different hit ends the run, so the pending hits are written as one white
-                    // row before the new hit is handled.
+                    // row, naming the run's own target, before the new hit is handled.
                     if (count != 0)
-                        AddToBattleLog(storedDamager.getddName, Mathf.RoundToInt(storedDamage) + "d-" + count + storedDamageType, ddamaged, Color.white);
+                        AddToBattleLog(storedDamager.getddName, Mathf.RoundToInt(storedDamage) + "d-" + count + storedDamageType, storedDamaged.thisMaterielDamageDealer != null ? storedDamaged.thisMaterielDamageDealer.getddName : storedDamaged.GetComponentInParent<buckstop>().name, Color.white);
 
                     // Only arty and knife hits start a new run with count 1 and are held back. Any
                     // other type is written at once, and count is zeroed so no earlier run is

@@ -148,6 +148,20 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void AStoredRunIsWrittenUnderItsOwnTarget()
+		{
+			new Game("FreeForAll").Do("wait 1");
+			var gm = g_GameManager.gm;
+			gm.storeDamage = true;
+			gm.RecordDamage(Player(1), Player(2).materiel, d_antiMateriel.projType.arty, 10, false);
+			gm.RecordDamage(Player(1), Player(2).materiel, d_antiMateriel.projType.arty, 12.4f, false);
+			gm.RecordDamage(Player(1), Player(3).materiel, d_antiMateriel.projType.bullet, 1, false);
+			string[] Row(int i) => Obj("Content").transform.GetChild(i).GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+			Assert.Equal(new[] { "Player1>", "22d-2arty", ">Player2" }, Row(0).Skip(1));
+			Assert.Equal(new[] { "Player1>", "1d 1bullet", ">Player3" }, Row(1).Skip(1));
+		}
+
+		[Fact]
 		public void RestartAndBackToMainRunWithTimeRunning()
 		{
 			var game = new Game("FreeForAll").Do("wait 1", "Escape");
