@@ -86,11 +86,11 @@ namespace Program.Tests
 			var game = new Game("Mission").Do("wait 1");
 			Transform body = Obj("Squad/Heli/Body").transform, rotor = Obj("Squad/Heli/Body/Rotor").transform;
 			float far = (body.position - Obj("Depot").transform.position).magnitude;
-			Quaternion spin = rotor.localRotation;
 			game.Do("wait 200");
 			Assert.Equal(14.5f, body.position.y, 1);
 			Assert.True((body.position - Obj("Depot").transform.position).magnitude < far - 20);
-			Assert.NotEqual(spin, rotor.localRotation);
+			// rotrate 100 degrees a second: 201 steps of 0.02 s.
+			Assert.Equal(42, rotor.localEulerAngles.y, 0);
 			Assert.Contains("Dealer: Heli>", game.Out);
 		}
 
