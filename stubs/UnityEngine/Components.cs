@@ -103,7 +103,7 @@ namespace UnityEngine
 			if (!enabled || !gameObject.activeInHierarchy) return;
 			foreach (string m in events[row].methods)
 				foreach (Component c in gameObject.components.ToArray())
-					if (c is MonoBehaviour && !c.destroyed && Engine.Has(c, m)) Engine.Send(c, m);
+					if (c is MonoBehaviour && !c.destroyed) Engine.Send(c, m);
 		}
 	}
 }

@@ -81,8 +81,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		internal static bool Has(Component c, string name) => Method(c.GetType(), name) != null;
-
 		internal static void Send(Component c, string name, params object[] args)
 		{
 			MethodInfo m = Method(c.GetType(), name);

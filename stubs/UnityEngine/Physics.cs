@@ -231,39 +231,42 @@ namespace UnityEngine
 				if (rb.useGravity) rb.velocity += gravity * dt;
 				rb.velocity *= Math.Max(0, 1 - rb.drag * dt);
 				g.transform.position += rb.velocity * dt;
-				var mine = solid.FindAll(c => bodyOf[c] == rb);
-				foreach (Collider m in mine) shape[m] = m.WorldShape();
+				var own = all.FindAll(c => bodyOf[c] == rb);
+				var mine = own.FindAll(c => !c.isTrigger);
+				foreach (Collider m in own) shape[m] = m.WorldShape();
 				for (int pass = 0; pass < 3; pass++)
 					foreach (Collider m in mine)
 						foreach (Collider other in solid)
 						{
 							if (bodyOf[other] == rb) continue;
 							Shape a = shape[m], b = shape[other];
-							if ((a.c - b.c).magnitude > a.r + a.h.magnitude + b.r + b.h.magnitude) continue;
+							if (Apart(a, b, 0)) continue;
 							float depth = Penetration(a, b, out Vector3 n);
 							if (depth <= 0) continue;
 							g.transform.position += n * depth;
 							float into = Vector3.Dot(rb.velocity, n);
 							if (into < 0) rb.velocity -= n * into;
-							foreach (Collider m2 in mine) shape[m2] = m2.WorldShape();
+							foreach (Collider m2 in own) shape[m2] = m2.WorldShape();
 						}
 			}
-			Triggers(all, bodyOf);
+			Triggers(all, bodyOf, shape);
 		}
 
-		static void Triggers(List<Collider> all, Dictionary<Collider, Rigidbody> bodyOf)
+		// A quick test on bounding spheres before the exact one.
+		static bool Apart(Shape a, Shape b, float margin) => (a.c - b.c).magnitude > a.r + a.h.magnitude + b.r + b.h.magnitude + margin;
+
+		// Shapes are those the step left: every body's colliders were refreshed after it moved.
+		static void Triggers(List<Collider> all, Dictionary<Collider, Rigidbody> bodyOf, Dictionary<Collider, Shape> shape)
 		{
 			var now = new HashSet<(Collider, Collider)>();
-			var shapes = new Shape[all.Count];
-			for (int i = 0; i < all.Count; i++) shapes[i] = all[i].WorldShape();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
 					Rigidbody ra = bodyOf[a], rb = bodyOf[b];
 					if (!a.isTrigger && !b.isTrigger || ra == null && rb == null || ra == rb) continue;
-					Shape sa = shapes[i], sb = shapes[j];
-					if ((sa.c - sb.c).magnitude > sa.r + sa.h.magnitude + sb.r + sb.h.magnitude + skin) continue;
+					Shape sa = shape[a], sb = shape[b];
+					if (Apart(sa, sb, skin)) continue;
 					if (Penetration(sa, sb, out _) > -skin) now.Add(a.id < b.id ? (a, b) : (b, a));
 				}
 			foreach (var p in touching)
