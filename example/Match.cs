@@ -131,7 +131,9 @@ namespace Example
 
 			GameObject dronePitch = Obj("DronePitch", mech, 0, 2, 0), droneLoc = Obj("DroneLoc", dronePitch, 0, 0.5f, -6);
 			GameObject camMount = Obj("CamMount", droneLoc), aimLoc = Obj("AimLoc", camMount);
-			GameObject deadRot = Obj("DeadRot", mech, 0, 8, -8).Turn(40, 0, 0);
+			// The dead view: SwitchView hangs the camera mount, where it is, on this turning pivot.
+			GameObject deadRot = Obj("DeadRot", mech, 0, 2, 0);
+			deadRot.Add<Rotator>(r => r.rotation = new Vector3(0, 20, 0));
 			GameObject torso = Obj("Torso", mech, 0, 1.5f, 0);
 			torso.Add<LegAnimController>(l => { l.leganimator = legAnimator; l.hips = hips.transform; l.Body = body.transform; });
 			GameObject cockpitPitch = Obj("CockpitPitch", torso, 0, 0.5f, 0.8f), cockpitLoc = Obj("CockpitLoc", cockpitPitch);

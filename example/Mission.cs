@@ -146,7 +146,8 @@ namespace Example
 			for (int i = 0; i < 4; i++)
 				guns[i] = i < 2 ? Gun(pitch, i == 0 ? "MGL" : "MGR", i == 0 ? -0.6f : 0.6f, 0, 1, bullet, null, true, 30, 99, 0.5f, 3, false)
 					: Gun(pitch, i == 2 ? "RocketsL" : "RocketsR", i == 2 ? -1.2f : 1.2f, 0, 0, rocket, null, false, 1, 99, 3, 8, false);
-			body.Add<c_Heli>(c => { c.rotor = rotor.transform; c.subrot = pitch.transform; c.camMount = pitch.transform; c.explosion = explosion; });
+			// c_Heli turns its rotor rotrate / step degrees each physics step: 0.6 gives 30 degrees a step.
+			body.Add<c_Heli>(c => { c.rotor = rotor.transform; c.subrot = pitch.transform; c.camMount = pitch.transform; c.explosion = explosion; c.rotrate = 0.6f; });
 			body.Add<aiB_Detect>(d => { d.layerMask = Mask(Mechs); d.scanrange = 80; });
 			root.Add<aiB_Aim>(a => a.faction = Enemy);
 			root.Add<ai_Heli>(h => { h.shouldmove = true; h.moveTarget = target.transform; h.intentheight = 15; h.checkdirs = Bumpers(body, false); });

@@ -192,6 +192,7 @@ public class aiB_Shoot : MonoBehaviour
 			this.targettraveldist = Vector3.Distance(transforms.position, this.oldtargetpos) / Time.deltaTime;
 			Transform transforms1 = this.targetedMateriel.transform;
 			this.oldtargetpos = transforms1.position;
+			this.targetdist = Vector3.Distance(transforms1.position, base.transform.position);
 			if (this.targettraveldist <= this.attackthreshold || this.targetdist <= this.tooclose)
 			{
 				this.TriggerHeld(true);

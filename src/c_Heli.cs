@@ -46,7 +46,7 @@ public class c_Heli : ControlledObj {
     }
 
 	void FixedUpdate () {
-        rotor.Rotate((rotrate * Vector3.up) * Time.deltaTime);
+        rotor.Rotate((rotrate * Vector3.up) / Time.deltaTime);
 		Move();
 		RotateSub();
 	}

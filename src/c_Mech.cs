@@ -186,12 +186,9 @@ public class c_Mech : ControlledObj {
     }
 
     public override void ReflectDamage(d_Materiel m) {
-        if (m.hull <= m.maxhull)
-            return;
-
         float health = m.hull / m.maxhull - 1;
         for (int i = 0; i < overhullplates.Length; i++) {
-            overhullplates[i].SetActive(health >= i);
+            overhullplates[i].SetActive(m.hull > m.maxhull && health >= i);
         }
 
     }
@@ -216,6 +213,7 @@ public class c_Mech : ControlledObj {
         }
 
         dd.YouDied();
+        SwitchView(View.dead);
 
         rsx = 0;
         GameObject s = Instantiate(deathsplosion);
@@ -319,6 +317,7 @@ public class c_Mech : ControlledObj {
 		}
 
         dd.YouRespawned();
+        SwitchView(storedview);
 
 
         materiel.FullHealth();

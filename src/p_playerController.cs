@@ -163,6 +163,7 @@ public class p_playerController : DamageDealer {
 
 	public override void YouRespawned(){
 		UIandCam.OnDeath(false);
+		UIandCam.mymapicon.SetActive(true);
 	}
 
 	void ResetKills() {

@@ -143,11 +143,15 @@ namespace Program.Tests
 		[Fact]
 		public void ADeadMechRespawnsWithA()
 		{
-			var game = new Game("FreeForAll").Do("pad2.Y", "3 pad2.RightBumper", "K Alpha2", "wait 5");
+			var game = new Game("FreeForAll").Do("pad2.Back pad2.Up", "pad2.Y", "3 pad2.RightBumper", "K Alpha2", "wait 5");
 			Assert.True(((c_Mech)Player(2).co).dead);
+			Assert.Equal("DeadRot", Player(2).co.camMount.parent.name);
+			Assert.False(Player(2).UIandCam.mymapicon.activeSelf);
 			Mech(2).position = new Vector3(3, 0, 3);
 			game.Do("pad2.A");
 			Assert.False(((c_Mech)Player(2).co).dead);
+			Assert.Equal("CockpitLoc", Player(2).co.camMount.parent.name);
+			Assert.True(Player(2).UIandCam.mymapicon.activeSelf);
 			Assert.Contains(Mech(2).position.ToString(), g_GameManager.gm.spawnmanager.spawnspots.Select(s => s.position.ToString()));
 			Assert.Contains(Hud2 + "Hull: Hull:100/100", game.Out);
 			Assert.Contains(Hud2 + "CockpitCanvas/Weapon: MG:30/3", game.Out);
@@ -190,6 +194,9 @@ namespace Program.Tests
 			Assert.Contains(Hud + "Hull: Hull:125/100", game.Out);
 			Assert.True(Obj(Arm.Replace("ArmR/", "Overhull1")).activeSelf);
 			Assert.False(Obj(Arm.Replace("ArmR/", "Overhull2")).activeSelf);
+			game.Do("H Minus", "H Minus");
+			Assert.Contains(Hud + "Hull: Hull:75/100", game.Out);
+			Assert.False(Obj(Arm.Replace("ArmR/", "Overhull1")).activeSelf);
 		}
 
 		[Fact]

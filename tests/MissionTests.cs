@@ -71,6 +71,24 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void TheTrucksSecondShooterHoldsFireAtAFastFarTargetOnly()
+		{
+			// Its rockets hold one round, so a shot shows as an empty magazine.
+			int Rounds() => Get<d_wep_Gun>("Truck/Body/Ring/Pitch/Rockets2").currAmmo;
+			var game = new Game("Mission").Do("60 pad1.LeftStickY=1");
+			aiB_Shoot shooter = Obj("Truck").GetComponents<aiB_Shoot>()[1];
+			Assert.True(shooter.enemyinsights);
+			Assert.True(shooter.targetdist > shooter.tooclose);
+			Assert.Equal(1, Rounds());
+			game.Do("wait 60");
+			Assert.Equal(0, Rounds());
+			game = new Game("Mission").Do("wait 1");
+			Obj("Truck").GetComponents<aiB_Shoot>()[1].tooclose = 50;
+			game.Do("60 pad1.LeftStickY=1");
+			Assert.Equal(0, Rounds());
+		}
+
+		[Fact]
 		public void StrafeTargetSendsTheTrucksMoveTargetBehindThePlayer()
 		{
 			new Game("Mission").Do("wait 5");
@@ -89,8 +107,10 @@ namespace Program.Tests
 			game.Do("wait 200");
 			Assert.Equal(14.5f, body.position.y, 1);
 			Assert.True((body.position - Obj("Depot").transform.position).magnitude < far - 20);
-			// rotrate 100 degrees a second: 201 steps of 0.02 s.
-			Assert.Equal(42, rotor.localEulerAngles.y, 0);
+			// The rotor turns a visible angle each step, not a sliver nor a whole turn.
+			Vector3 spin = rotor.localRotation * Vector3.forward;
+			game.Do("wait 1");
+			Assert.InRange(Vector3.Angle(spin, rotor.localRotation * Vector3.forward), 10, 90);
 			Assert.Contains("Dealer: Heli>", game.Out);
 		}
 
