@@ -114,7 +114,9 @@ namespace Example
 			// The mech
 			GameObject mech = Obj("Mech", root).Layer(Mechs);
 			mech.Add<Rigidbody>();
-			CapsuleCollider capsule = mech.Add<CapsuleCollider>(c => { c.center = new Vector3(0, 1.5f, 0); c.radius = 1.5f; c.height = 3; });
+			// The body's collider sits on a child that onDestruct hides, so a wreck has none.
+			GameObject hitBox = Obj("Capsule", mech).Layer(Mechs);
+			CapsuleCollider capsule = hitBox.Add<CapsuleCollider>(c => { c.center = new Vector3(0, 1.5f, 0); c.radius = 1.5f; c.height = 3; });
 			mech.Add<buckstop>();
 			Obj("Materiel", mech, 0, 1.5f, 0).Add<d_Materiel>();
 			GameObject mapIcon = Obj("MapIcon", mech, 0, 5, 0).Layer(MapBase);
@@ -192,7 +194,7 @@ namespace Example
 				c.overhullplates = plates; c.camMount = camMount.transform;
 				c.rotObjdrone = dronePitch.transform; c.droneloc = droneLoc.transform;
 				c.rotObjcockpit = cockpitPitch.transform; c.cockpitloc = cockpitLoc.transform; c.deadrotObj = deadRot.transform;
-				c.deathsplosion = explosion; c.ragdollRoot = frame; c.boons = new[] { smallArmor, largeArmor, fuelCan }; c.onDestruct = new[] { hips, weapons };
+				c.deathsplosion = explosion; c.ragdollRoot = frame; c.boons = new[] { smallArmor, largeArmor, fuelCan }; c.onDestruct = new[] { hitBox, hips, weapons };
 			});
 
 			ui.Add<p_UIandCam>(u =>

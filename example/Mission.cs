@@ -27,6 +27,9 @@ namespace Example
 				r.gamestatusText = status; r.aftermissionoptionsObject = after; r.useprotect = true; r.textTimer = 2;
 			});
 
+			// The battle log merges runs of blade hits into one row.
+			manager.GetComponent<g_GameManager>().storeDamage = true;
+
 			// The bomber between the game manager and the spawn manager: the players start in it.
 			GameObject bomber = Obj("Bomber", manager);
 			spawner.transform.SetParent(bomber.transform);

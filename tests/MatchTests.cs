@@ -33,7 +33,9 @@ namespace Program.Tests
 		[Fact]
 		public void MenuButtonShowsLoadingThenLoadsTheScene()
 		{
-			string o = new Game("RootScene").Do("wait 1", "click Free For All").Out;
+			var game = new Game("RootScene").Do("wait 1", "click Free For All", "wait 1");
+			Assert.Equal(0.25f, Get<Slider>("Menu/SliderPanel/Slider").value);
+			string o = game.Do("wait 5").Out;
 			Assert.Contains("buttons: Free For All", o);
 			int loading = o.IndexOf("Menu/SliderPanel/Loading: Loading...");
 			Assert.InRange(loading, 0, o.IndexOf("GameManager/Canvas/Tuning/DamageMod: Damage Level set to x1"));
@@ -150,15 +152,17 @@ namespace Program.Tests
 		[Fact]
 		public void AStoredRunIsWrittenUnderItsOwnTarget()
 		{
-			new Game("FreeForAll").Do("wait 1");
-			var gm = g_GameManager.gm;
-			gm.storeDamage = true;
-			gm.RecordDamage(Player(1), Player(2).materiel, d_antiMateriel.projType.arty, 10, false);
-			gm.RecordDamage(Player(1), Player(2).materiel, d_antiMateriel.projType.arty, 12.4f, false);
-			gm.RecordDamage(Player(1), Player(3).materiel, d_antiMateriel.projType.bullet, 1, false);
+			// Mission merges blade hits: a run on the depot, then bullets at the turret ahead.
+			var game = new Game("Mission").Do("wait 1");
+			Transform me = Obj("Player/Mech").transform;
+			me.position = new Vector3(-30, 0, -20.5f);
+			game.Do("pad1.Down", "wait 20", "20 pad1.RightBumper", "pad1.Up", "wait 1");
+			me.position = new Vector3(0, 0, -13);
+			game.Do("wait 10", "10 pad1.RightBumper", "wait 20");
 			string[] Row(int i) => Obj("Content").transform.GetChild(i).GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
-			Assert.Equal(new[] { "Player1>", "22d-2arty", ">Player2" }, Row(0).Skip(1));
-			Assert.Equal(new[] { "Player1>", "1d 1bullet", ">Player3" }, Row(1).Skip(1));
+			Assert.Matches(@"^\d+d-\d+knife$", Row(0)[2]);
+			Assert.Equal(new[] { "Player1>", ">Depot" }, new[] { Row(0)[1], Row(0)[3] });
+			Assert.Equal(">Turret", Row(1)[3]);
 		}
 
 		[Fact]
@@ -170,7 +174,7 @@ namespace Program.Tests
 			Assert.NotSame(before, g_GameManager.gm);
 			Assert.False(g_GameManager.gm.paused);
 			Assert.Equal(1, Time.timeScale);
-			game.Do("Escape", "call GameManager BackToMain", "wait 1");
+			game.Do("Escape", "call GameManager BackToMain", "wait 4");
 			Assert.Equal("RootScene", SceneManager.GetActiveScene().name);
 			Assert.Equal(1, Time.timeScale);
 			Assert.Contains("Free For All", Engine.guiButtons);

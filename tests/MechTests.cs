@@ -131,6 +131,15 @@ namespace Program.Tests
 			var ragdoll = Obj("Player2RD").GetComponentsInChildren<Rigidbody>();
 			Assert.NotEmpty(ragdoll);
 			Assert.All(ragdoll, r => Assert.False(r.isKinematic));
+			// The wreck has no body to take its own boons; its parts come to rest on the ground.
+			game.Do("wait 30");
+			var dropped = Engine.Objects.Where(o => o.GetComponent<Boon>() != null && o.name.EndsWith("(Clone)")).ToList();
+			Assert.NotEmpty(dropped);
+			Assert.All(ragdoll, r => { Assert.True(r.position.y >= 0.59f); Assert.Equal(0, r.velocity.magnitude, 2); });
+			game.Do("H Minus");
+			Mech(1).position = dropped[0].transform.position;
+			game.Do("wait 1");
+			Assert.False(dropped[0]);
 			game.Do("pad2.A");
 			Player(2).faction = Player(1).faction;
 			InFront(2, 10);

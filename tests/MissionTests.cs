@@ -53,7 +53,7 @@ namespace Program.Tests
 			Assert.Equal(28, Obj("Tank/Body").transform.position.z, 0);
 			Assert.True(AimError("Tank/Body/Ring/Barrel") < 2);
 			Assert.Contains("Dealer: Tank>", game.Out);
-			Assert.Contains("Damage: 45d-cannon", game.Out);
+			Assert.Contains("Damage: 45d 1cannon", game.Out);
 			Assert.True(Get<d_wep_Gun>("Tank/Body/Ring/Barrel/MG").currAmmo < 30);
 		}
 

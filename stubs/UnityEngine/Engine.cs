@@ -18,6 +18,7 @@ namespace UnityEngine
 		static List<(Object obj, float due)> destroyQueue = new List<(Object, float)>();
 		static string pendingLoad;
 		static AsyncOperation pendingOp;
+		const float loadStep = 0.25f;
 		internal static float time;
 		internal static bool inGUI;
 		static string click;
@@ -150,13 +151,13 @@ namespace UnityEngine
 			foreach (var d in destroyQueue.ToArray())
 				if (d.due <= time) { destroyQueue.Remove(d); DestroyNow(d.obj); }
 			Input.EndFrame();
-			if (pendingLoad != null)
+			// An async load rises a fixed step each frame, the old scene running meanwhile, and
+			// replaces the scene once it reaches 1.
+			if (pendingLoad != null && (pendingOp.progress = Math.Min(1, pendingOp.progress + loadStep)) >= 1)
 			{
 				beforeSceneLoad?.Invoke();
-				string name = pendingLoad;
 				AsyncOperation op = pendingOp;
-				LoadScene(name);
-				op.progress = 1;
+				LoadScene(pendingLoad);
 				op.isDone = true;
 			}
 		}

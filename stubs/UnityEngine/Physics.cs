@@ -3,6 +3,7 @@
 // Rigidbody step (gravity, drag, velocity, push-out from solid colliders) and trigger messages.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -222,7 +223,9 @@ namespace UnityEngine
 			var bodyOf = new Dictionary<Collider, Rigidbody>();
 			var shape = new Dictionary<Collider, Shape>();
 			foreach (Collider c in all) { bodyOf[c] = c.attachedRigidbody; shape[c] = c.WorldShape(); }
-			var solid = all.FindAll(c => !c.isTrigger);
+			// Moving bodies' colliders first, fixed ones last: a body pushed by another moving body
+			// into fixed ground is pushed back out before the pass ends.
+			var solid = all.FindAll(c => !c.isTrigger).OrderBy(c => bodyOf[c] == null || bodyOf[c].isKinematic).ToList();
 			foreach (GameObject g in Engine.objects.ToArray())
 			{
 				if (!g.activeInHierarchy) continue;
@@ -243,7 +246,9 @@ namespace UnityEngine
 							if (Apart(a, b, 0)) continue;
 							float depth = Penetration(a, b, out Vector3 n);
 							if (depth <= 0) continue;
-							g.transform.position += n * depth;
+							// Two moving bodies share the way out; each moves its half in its own turn.
+							Rigidbody ob = bodyOf[other];
+							g.transform.position += n * (ob != null && !ob.isKinematic ? depth / 2 : depth);
 							float into = Vector3.Dot(rb.velocity, n);
 							if (into < 0) rb.velocity -= n * into;
 							foreach (Collider m2 in own) shape[m2] = m2.WorldShape();

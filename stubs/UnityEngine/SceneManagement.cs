@@ -1,6 +1,5 @@
 // Stand-in for the engine's scene manager: the host registers each scene by name with a method
-// that builds it; LoadScene replaces the current scene at once, LoadSceneAsync at the end of the
-// frame.
+// that builds it; LoadScene replaces the current scene at once, LoadSceneAsync a few frames later.
 using System;
 using System.Collections.Generic;
 
