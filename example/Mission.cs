@@ -1,8 +1,8 @@
 // The Mission scene: the shared match under r_Mission, its objectives (MissionObjectsArray), the
 // bomber that carries the spawn manager, and the enemy units built as their scripts find each
-// other: a tank, a truck on the modular AI, a turret, a battleship, and a helicopter with a second
-// truck led by NanjouReika. Boxes lie along the world axes, so a turned unit's box sizes are given
-// in world axes.
+// other: a tank, two trucks on the modular AI (one orbiting), a turret, a battleship, and a
+// helicopter with a third truck led by NanjouReika. Boxes lie along the world axes, so a turned
+// unit's box sizes are given in world axes.
 using UnityEngine;
 using UnityEngine.UI;
 using static Example.Build;
@@ -50,6 +50,8 @@ namespace Example
 			GameObject tank = Tank(0, 45, 28);
 			GameObject truck = Truck(null, "Truck", 25, -40);
 			truck.Add<ai_StrafeTarget>(s => s.prefdist = 15);
+			// A third truck whose move target spirals in about the player it finds.
+			Truck(null, "OrbitTruck", 8, -45).Add<ai_StrafeTarget>(s => { s.decayingorbit = true; s.decayrate = 100; });
 			Battleship(50, -13);
 
 			GameObject squad = Obj("Squad", null, -45, 0, -80);

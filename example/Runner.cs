@@ -93,7 +93,10 @@ namespace Example
 			{
 				MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
 				if (m == null) continue;
-				m.Invoke(c, arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) });
+				object[] args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+				// The method's own exception is logged as the engine logs a script's, and the run goes on.
+				try { m.Invoke(c, args); }
+				catch (TargetInvocationException e) { Engine.Fail(e.InnerException); }
 				return;
 			}
 			output.WriteLine("no method " + method + " on " + objectName);
@@ -101,7 +104,7 @@ namespace Example
 
 		static object Convert(string arg, Type type)
 		{
-			if (type == typeof(Color)) return typeof(Color).GetProperty(arg).GetValue(null);
+			if (type == typeof(Color)) return (typeof(Color).GetProperty(arg) ?? throw new ArgumentException("no colour " + arg)).GetValue(null);
 			if (type == typeof(bool)) return bool.Parse(arg);
 			return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
 		}
@@ -150,7 +153,7 @@ namespace Example
 		{
 			GameObject g = Find(name);
 			Transform t = g.transform;
-			output.WriteLine(Path(g) + ": active " + g.activeInHierarchy + ", position " + t.position + ", euler " + t.eulerAngles);
+			output.WriteLine(Path(g) + ": active " + g.activeInHierarchy + ", layer " + g.layer + ", position " + t.position + ", euler " + t.eulerAngles);
 			foreach (Component c in g.GetComponents<Component>())
 			{
 				if (c is Transform) continue;

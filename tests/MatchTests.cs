@@ -45,7 +45,9 @@ namespace Program.Tests
 		[Fact]
 		public void LaunchPlayersStartsTheMatchAndHidesTheMenu()
 		{
-			var game = new Game("RootScene").Do("wait 1", "call Menu LaunchPlayers 3");
+			// Five players overrun the screen layouts: logged, and the run goes on.
+			var game = new Game("RootScene").Do("wait 1", "call Menu LaunchPlayers 5", "call Menu LaunchPlayers 3");
+			Assert.Contains("[exception] IndexOutOfRangeException", game.Out);
 			Assert.Contains("ActualGame/GameManager/Canvas/Tuning/PlayerCount: Players set at 3", game.Out);
 			Assert.EndsWith("buttons: (none)\n", game.Out);
 			Assert.Equal(3, g_GameManager.gm.playerControllers.Count(p => p.gameObject.activeSelf));

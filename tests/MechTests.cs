@@ -261,6 +261,11 @@ namespace Program.Tests
 			Assert.Equal(1.5f, Vector3.Distance(target.position, Mech(2).position + Vector3.up * 1.5f), 1);
 			foreach (Weapon w in Get<WeaponSelector>("Player/Mech/Torso/Weapons").wep.Take(3))
 				Assert.True(Vector3.Angle(w.transform.forward, target.position - w.transform.position) < 1);
+			// The kill field's trigger, on Ignore Raycast, is no aim point.
+			Vector3 field = Obj("KillField").transform.position - Mech(1).position;
+			Mech(1).rotation = Quaternion.LookRotation(new Vector3(field.x, 0, field.z));
+			game.Do("wait 1");
+			Assert.Equal(100, Vector3.Distance(aim.position, target.position), 1);
 		}
 
 		[Fact]

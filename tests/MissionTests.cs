@@ -89,13 +89,19 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void StrafeTargetSendsTheTrucksMoveTargetBehindThePlayer()
+		public void StrafeTargetSendsTheTrucksMoveTargetBehindThePlayerOrSpiralsIt()
 		{
-			new Game("Mission").Do("wait 5");
+			var game = new Game("Mission").Do("wait 5");
 			Transform mech = Player(1).materiel.transform;
 			Vector3 offset = Obj("Truck/MoveTarget").transform.position - mech.position;
 			Assert.Equal(-15, Vector3.Dot(offset, mech.forward), 0);
 			Assert.Equal(0, Vector3.Dot(offset, mech.right), 0);
+			// The orbiting truck's target turns about the player and comes nearer.
+			Vector3 Orbit() { Vector3 o = Obj("OrbitTruck/MoveTarget").transform.position - mech.position; o.y = 0; return o; }
+			Vector3 before = Orbit();
+			game.Do("wait 80");
+			Assert.InRange(Vector3.Angle(before, Orbit()), 60, 120);
+			Assert.True(Orbit().magnitude < before.magnitude - 2);
 		}
 
 		[Fact]

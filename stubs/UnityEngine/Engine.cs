@@ -90,7 +90,8 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Fail(e.InnerException); }
 		}
 
-		internal static void Fail(Exception e)
+		/// <summary>Logs a script's exception as "[exception] ..." and counts it; the run goes on.</summary>
+		public static void Fail(Exception e)
 		{
 			errors++;
 			string at = e.StackTrace?.Split('\n')[0].Trim();

@@ -167,7 +167,8 @@ namespace UnityEngine
 			hitInfo = hits.Length > 0 ? hits[0] : default;
 			return hits.Length > 0;
 		}
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) => Cast(origin, 0, direction, maxDistance, -1, true);
+		// Casts without a mask skip layer 2, Ignore Raycast.
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) => Cast(origin, 0, direction, maxDistance, ~(1 << 2), true);
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask)
 			=> Cast(origin, radius, direction, maxDistance, layerMask, false);
 
