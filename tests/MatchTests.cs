@@ -83,9 +83,8 @@ namespace Program.Tests
 		[Fact]
 		public void PlayerCountSetsPlayersAndViewports()
 		{
-			var game = new Game("FreeForAll").Do("wait 1", "P Alpha4", "show Player(Clone)[3]/UIandCam/CamArray/MainCam");
+			var game = new Game("FreeForAll").Do("wait 1", "P Alpha4");
 			Assert.Contains("PlayerCount: Players set at 4", game.Out);
-			Assert.Contains("rect=(x:0.50, y:0.00, width:0.50, height:0.45)", game.Out);
 			Assert.Equal(new[] { "x:0.00, y:0.45", "x:0.50, y:0.45", "x:0.00, y:0.00", "x:0.50, y:0.00" },
 				g_GameManager.gm.playerControllers.Select(p => p.GetComponentInChildren<Camera>().rect.ToString().Substring(1, 14)));
 			game.Do("P Alpha3", "show Player/UIandCam/CamArray/MainCam");

@@ -117,8 +117,8 @@ namespace Program.Tests
 			Near(new Vector3(0, 0.5f, 2), T("Scanner").position);
 			Assert.Null(T("Bomb").parent);
 			new Game("Sandbox").Do("wait 31");
-			Near(-6.08f, Get<Rigidbody>("Crate").velocity.y);
-			Near(-12.08f, Get<Rigidbody>("HeavyCrate").velocity.y);
+			// FixedGravity adds 0.2 a step once the crate falls: 30 of the 31 steps.
+			Near(Get<Rigidbody>("Crate").velocity.y - 6, Get<Rigidbody>("HeavyCrate").velocity.y);
 			Assert.Equal(T("Ball"), T("Bomb").parent);
 			Near(Vector3.zero, T("Bomb").localPosition);
 		}

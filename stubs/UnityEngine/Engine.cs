@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static readonly List<string> guiButtons = new List<string>();
 		/// <summary>Called at the end of a frame just before a scene load replaces the screen.</summary>
 		public static Action beforeSceneLoad;
-		public static int frameCount;
 
 		public static IReadOnlyList<GameObject> Objects => objects;
 
@@ -52,13 +51,6 @@ namespace UnityEngine
 		/// <summary>The GUI button with this label reports a click in the next frame's OnGUI.</summary>
 		public static void Click(string label) { click = label; }
 		internal static bool Clicked(string label) => click == label;
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject g in objects)
-				if (g.name == name && !g.destroyed) return g;
-			return null;
-		}
 
 		internal static void Register(GameObject g) { objects.Add(g); }
 
@@ -128,7 +120,6 @@ namespace UnityEngine
 
 		public static void RunFrame()
 		{
-			frameCount++;
 			Dispatch("Start");
 			if (Time.timeScale != 0)
 			{

@@ -59,14 +59,10 @@ namespace UnityEngine.UI
 		public ScreenMatchMode screenMatchMode { get => m_ScreenMatchMode; set => m_ScreenMatchMode = value; }
 		public Vector2 referenceResolution { get => m_ReferenceResolution; set => m_ReferenceResolution = value; }
 		public float matchWidthOrHeight { get => m_MatchWidthOrHeight; set => m_MatchWidthOrHeight = value; }
-		public float referencePixelsPerUnit { get => m_ReferencePixelsPerUnit; set => m_ReferencePixelsPerUnit = value; }
 
 		protected virtual void Update() { HandleScaleWithScreenSize(); }
 
-		protected virtual void HandleScaleWithScreenSize()
-		{
-			SetScaleFactor(Mathf.Min(Screen.width / m_ReferenceResolution.x, Screen.height / m_ReferenceResolution.y));
-		}
+		protected virtual void HandleScaleWithScreenSize() { }
 
 		protected void SetScaleFactor(float scaleFactor)
 		{
