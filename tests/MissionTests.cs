@@ -58,7 +58,7 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void TruckFindsThePlayerSteersOffTheRockDrivesAndShoots()
+		public void TruckFindsThePlayerSteersOffTheRockDrivesAndShootsWhenTheTargetIsSlowOrClose()
 		{
 			var game = new Game("Mission").Do("wait 5");
 			Assert.True(Get<aiB_Move>("Truck").dirchecks[0]);
@@ -68,14 +68,11 @@ namespace Program.Tests
 			Assert.True((Obj("Truck/Body").transform.position - new Vector3(25, 0, -40)).magnitude > 5);
 			Assert.True(AimError("Truck/Body/Ring/Pitch") < 5);
 			Assert.Contains("Dealer: Truck>", game.Out);
-		}
 
-		[Fact]
-		public void TheTrucksSecondShooterHoldsFireAtAFastFarTargetOnly()
-		{
-			// Its rockets hold one round, so a shot shows as an empty magazine.
+			// Its second shooter holds fire at a fast target beyond tooclose only. Its rockets hold
+			// one round, so a shot shows as an empty magazine.
 			int Rounds() => Get<d_wep_Gun>("Truck/Body/Ring/Pitch/Rockets2").currAmmo;
-			var game = new Game("Mission").Do("60 pad1.LeftStickY=1");
+			game = new Game("Mission").Do("60 pad1.LeftStickY=1");
 			aiB_Shoot shooter = Obj("Truck").GetComponents<aiB_Shoot>()[1];
 			Assert.True(shooter.enemyinsights);
 			Assert.True(shooter.targetdist > shooter.tooclose);
