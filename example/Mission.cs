@@ -51,7 +51,7 @@ namespace Example
 			GameObject truck = Truck(null, "Truck", 25, -40);
 			truck.Add<ai_StrafeTarget>(s => s.prefdist = 15);
 			// A third truck whose move target spirals in about the player it finds.
-			Truck(null, "OrbitTruck", 8, -45).Add<ai_StrafeTarget>(s => { s.decayingorbit = true; s.decayrate = 100; });
+			Truck(null, "OrbitTruck", 8, -45).Add<ai_StrafeTarget>(s => s.decayingorbit = true);
 			Battleship(50, -13);
 
 			GameObject squad = Obj("Squad", null, -45, 0, -80);

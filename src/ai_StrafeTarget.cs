@@ -70,7 +70,7 @@ public class ai_StrafeTarget : MonoBehaviour
 			// Pulls the move target inward by a step that shrinks with distance, then turns it
 			// spinrate degrees per second about the target. With decayrate 10, a distance of 50
 			// and a 0.02 s step, it moves 0.004 units and turns 1 degree.
-			this.mover.moveTarget.Translate(this.mover.moveTarget.forward * Time.deltaTime * this.decayrate / single);
+			this.mover.moveTarget.Translate(Vector3.forward * Time.deltaTime * this.decayrate / single);
 			this.mover.moveTarget.RotateAround(transforms.position, Vector3.up, this.spinrate * Time.deltaTime);
 		}
 		else if (this.tillos)

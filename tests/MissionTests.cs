@@ -88,17 +88,25 @@ namespace Program.Tests
 		[Fact]
 		public void StrafeTargetSendsTheTrucksMoveTargetBehindThePlayerOrSpiralsIt()
 		{
-			var game = new Game("Mission").Do("wait 5");
+			// Damage off, so player 1 stands for the whole turn.
+			var game = new Game("Mission").Do("D Minus", "D Minus", "wait 148");
 			Transform mech = Player(1).materiel.transform;
 			Vector3 offset = Obj("Truck/MoveTarget").transform.position - mech.position;
 			Assert.Equal(-15, Vector3.Dot(offset, mech.forward), 0);
 			Assert.Equal(0, Vector3.Dot(offset, mech.right), 0);
-			// The orbiting truck's target turns about the player and comes nearer.
+			// The orbiting truck's target turns a whole turn about the player, nearer at each look.
 			Vector3 Orbit() { Vector3 o = Obj("OrbitTruck/MoveTarget").transform.position - mech.position; o.y = 0; return o; }
-			Vector3 before = Orbit();
-			game.Do("wait 80");
-			Assert.InRange(Vector3.Angle(before, Orbit()), 60, 120);
-			Assert.True(Orbit().magnitude < before.magnitude - 2);
+			Vector3 last = Orbit();
+			float start = last.magnitude, turned = 0;
+			for (int look = 0; look < 40; look++)
+			{
+				game.Do("wait 10");
+				Vector3 now = Orbit();
+				Assert.True(now.magnitude <= last.magnitude + 0.05f, $"{last.magnitude} then {now.magnitude}");
+				turned += Vector3.Angle(last, now);
+				last = now;
+			}
+			Assert.True(turned >= 360 && last.magnitude < start - 2);
 		}
 
 		[Fact]
