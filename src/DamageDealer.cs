@@ -10,7 +10,7 @@ public class DamageDealer : MonoBehaviour {
            return returnVal;
        }
        set {
-           ddName = getddName;
+           ddName = value;
        }
    }
    public p_UIandCam UIandCam;

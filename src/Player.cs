@@ -17,27 +17,29 @@ public class Player : MonoBehaviour {
     }
 
     private void InputMovement() {
+        Vector3 move = Vector3.zero;
         if (Input.GetKey(KeyCode.W))
         {
             // Directions are world axes, not the body's facing. At speed 10 and a 0.02 s frame,
-            // each held key moves it 0.2 units, and opposite keys cancel out.
-            GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position + (Vector3.forward * speed * Time.deltaTime));
+            // each held key adds 0.2 units to one move, so opposite keys cancel out.
+            move += Vector3.forward * speed * Time.deltaTime;
         }
 
         if (Input.GetKey(KeyCode.S))
         {
-            GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position - (Vector3.forward * speed * Time.deltaTime));
+            move -= Vector3.forward * speed * Time.deltaTime;
         }
 
         if (Input.GetKey(KeyCode.D))
         {
-            GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position + (Vector3.right * speed * Time.deltaTime));
+            move += Vector3.right * speed * Time.deltaTime;
         }
 
         if (Input.GetKey(KeyCode.A))
         {
-            GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position - (Vector3.right * speed * Time.deltaTime));
+            move -= Vector3.right * speed * Time.deltaTime;
         }
+        GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position + move);
     }
 
 	private void InputColorChange() {

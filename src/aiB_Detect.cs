@@ -139,6 +139,10 @@ public class aiB_Detect : MonoBehaviour
 		}
 		foreach (DamageDealer damageDealer in this.enemydd)
 		{
+			if (damageDealer.materiel == null)
+			{
+				continue;
+			}
 			Transform transforms = damageDealer.materiel.transform;
 			float single1 = Vector3.Distance(lookloc.position, transforms.position);
 			if (single1 >= single)

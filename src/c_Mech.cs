@@ -283,7 +283,7 @@ public class c_Mech : ControlledObj {
     }
 
     int roll() {
-        int d = Random.Range(1, 6);
+        int d = Random.Range(1, 7);
         return d;
     }
 
@@ -293,7 +293,7 @@ public class c_Mech : ControlledObj {
     }
     GameObject spawnboon(int i) {
         Vector3 _deathrot = transform.eulerAngles;
-        _deathrot.y *= Random.Range(0, 360);
+        _deathrot.y = Random.Range(0, 360);
         GameObject g = Instantiate(boons[i], randomloc(), Quaternion.Euler(_deathrot));
         return g;
 

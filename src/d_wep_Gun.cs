@@ -87,7 +87,7 @@ public class d_wep_Gun : Weapon
     {
         if (triggersDown)
         {
-            if (!remagging && fullAuto || releasedTrigger)
+            if (!remagging && (fullAuto || releasedTrigger))
             {
                 Fire();
             }
@@ -144,7 +144,7 @@ public class d_wep_Gun : Weapon
     void ReMag()
     {
         remagProgress -= Time.deltaTime;
-        if (remagProgress <= 1)
+        if (remagProgress <= 0)
         {
             remagging = false;
             currAmmo = magsize;

@@ -508,10 +508,10 @@ public class g_GameManager : MonoBehaviour {
                     if (count != 0)
                         AddToBattleLog(storedDamager.getddName, Mathf.RoundToInt(storedDamage) + "d-" + count + storedDamageType, storedDamaged.thisMaterielDamageDealer != null ? storedDamaged.thisMaterielDamageDealer.getddName : storedDamaged.GetComponentInParent<buckstop>().name, Color.white);
 
-                    // Only arty and knife hits start a new run with count 1 and are held back. Any
-                    // other type is written at once, and count is zeroed so no earlier run is
-                    // flushed later.
-                    if (type == d_antiMateriel.projType.arty || type == d_antiMateriel.projType.knife)
+                    // Only arty and knife hits that don't kill start a new run with count 1 and are
+                    // held back. Any other hit is written at once, and count is zeroed so no earlier
+                    // run is flushed later.
+                    if (!dead && (type == d_antiMateriel.projType.arty || type == d_antiMateriel.projType.knife))
                     {
                         storedDamager = damager;
                         storedDamaged = damaged;

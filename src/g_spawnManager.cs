@@ -30,6 +30,7 @@ public class g_spawnManager : MonoBehaviour {
     void ToggleEasySpawn()
     {
         easyspawnin = !easyspawnin;
+        availableInts.Clear();
         centerspawnText.text = easyspawnin ? "Spawn in Center" : "Spawn in Outskirts";
     }
 
@@ -52,12 +53,12 @@ public class g_spawnManager : MonoBehaviour {
 			return ReturnEasySpawnSpot();
 	}
 	/// <summary>
-	/// Appends 0 to spawnspots.Length-1 in order; the randomness comes from RandomInt, not from
-	/// this list.
+	/// Appends 0 to Length-1 of the list in use in order; the randomness comes from RandomInt, not
+	/// from this list.
 	/// </summary>
 	void ShuffleInts()
 	{
-		for (int i = 0; i < spawnspots.Length; i++)
+		for (int i = 0; i < (easyspawnin ? easyspawnspots : spawnspots).Length; i++)
 		{
 			availableInts.Add(i);
 		}

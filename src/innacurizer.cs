@@ -18,7 +18,7 @@ public class innacurizer : MonoBehaviour {
 		if (movetimer <= 0) {
 			movetimer = movefreq;
 		
-				transform.localEulerAngles = Vector3.zero + Vector3.right * random(horiacc) + Vector3.up * random(vertacc) ; 
+				transform.localEulerAngles = Vector3.zero + Vector3.right * random(vertacc) + Vector3.up * random(horiacc) ; 
 				transform.localPosition = Vector3.zero + Vector3.right * random(movehori) + Vector3.up * random(movevert);
 				
 				

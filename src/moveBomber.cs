@@ -34,7 +34,7 @@ public class moveBomber : MonoBehaviour {
 	
 	// Update is called once per frame
 	void FixedUpdate () {
-		transform.Translate(transform.forward * speed * Time.deltaTime);
+		transform.Translate(Vector3.forward * speed * Time.deltaTime);
 		if (transform.position.z > travelrange) {
 			gameObject.SetActive(false);
 		}

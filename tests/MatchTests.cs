@@ -148,6 +148,13 @@ namespace Program.Tests
 			Assert.Equal(Mathf.RoundToInt(int.Parse(merged.Groups[2].Value) * 2 / 3f), int.Parse(merged.Groups[1].Value));
 			Assert.InRange(int.Parse(merged.Groups[2].Value), 100, 200);
 			Assert.Equal(Color.gray, row.GetComponent<Image>().color);
+			// A single killing blade hit starts no run: it is written at once, in grey.
+			game.Do("call GameManager ResetBattleLog", "R Alpha2", "M");
+			them.position = me.position + me.forward * 3.5f;
+			game.Do("10 pad1.RightBumper");
+			Assert.Equal(1, log.childCount);
+			Assert.Matches(@"^\d+d 1knife$", log.GetChild(0).GetComponentsInChildren<Text>()[2].text);
+			Assert.Equal(Color.gray, log.GetChild(0).GetComponent<Image>().color);
 		}
 
 		[Fact]
@@ -191,6 +198,11 @@ namespace Program.Tests
 			Assert.Equal(new[] { 0, 1, 2, 3 }, at.OrderBy(i => i));
 			game.Do("C");
 			Assert.Equal("Spawn in Outskirts", Text("GameManager/Canvas/Tuning/CenterSpawn"));
+			// Fewer center spots than outskirts, switched to mid-pool: three respawns use the two.
+			g_GameManager.gm.spawnmanager.easyspawnspots = g_GameManager.gm.spawnmanager.easyspawnspots.Take(2).ToArray();
+			game.Do("R Alpha4", "C", "R Alpha1", "R Alpha2", "R Alpha3");
+			Assert.Equal(0, Engine.errors);
+			Assert.All(g_GameManager.gm.playerControllers.Take(3), p => Assert.Contains(centers.Take(2), c => Vector3.Distance(c, p.co.transform.position) < 0.01f));
 		}
 	}
 }

@@ -78,7 +78,11 @@ namespace Program.Tests
 			Assert.Equal(28, MG.currAmmo);
 			game.Do("pad1.X");
 			Assert.Contains(Hud + "CockpitCanvas/Weapon: MG-Reloading:3(3>2)", game.Out);
-			game.Do("wait 100");
+			// No shot while reloading; the reload takes its whole remagRate, 3 s.
+			game.Do("wait 5", "pad1.RightBumper", "wait 130");
+			Assert.Equal(28, MG.currAmmo);
+			Assert.True(MG.remagging);
+			game.Do("wait 20");
 			Assert.Contains(Hud + "CockpitCanvas/Weapon: MG:30/2", game.Out);
 			MG.currAmmo = 1;
 			game.Do("pad1.RightBumper");

@@ -68,6 +68,14 @@ namespace Program.Tests
 			Assert.True((Obj("Truck/Body").transform.position - new Vector3(25, 0, -40)).magnitude > 5);
 			Assert.True(AimError("Truck/Body/Ring/Pitch") < 5);
 			Assert.Contains("Dealer: Truck>", game.Out);
+			// A dealer without materiel in range is passed over, not a failed scan.
+			var post = new GameObject("Post") { layer = 8 };
+			post.AddComponent<SphereCollider>();
+			post.AddComponent<DamageDealer>().faction = "Post";
+			post.transform.position = Obj("Truck/Body").transform.position + Vector3.right * 3;
+			game.Do("wait 30");
+			Assert.Equal(0, Engine.errors);
+			Assert.Equal(Player(1).materiel, Get<aiB_Detect>("Truck/Body").targetedMateriel);
 
 			// Its second shooter holds fire at a fast target beyond tooclose only. Its rockets hold
 			// one round, so a shot shows as an empty magazine.
