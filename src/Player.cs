@@ -39,7 +39,8 @@ public class Player : MonoBehaviour {
         {
             move -= Vector3.right * speed * Time.deltaTime;
         }
-        GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position + move);
+        if (move != Vector3.zero)
+            GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position + move);
     }
 
 	private void InputColorChange() {
