@@ -44,17 +44,17 @@ public class ColorSchemes : MonoBehaviour
 			// GetMeshRenderers sorts only the renderers that still carry a base-scheme material.
 			meshRenderer.material = this.altschemes[this.currcolor].basecolor;
 		}
-		foreach (MeshRenderer meshRenderer1 in this.trimcolor)
+		foreach (MeshRenderer meshRenderer in this.trimcolor)
 		{
-			meshRenderer1.material = this.altschemes[this.currcolor].trimcolor;
+			meshRenderer.material = this.altschemes[this.currcolor].trimcolor;
 		}
-		foreach (MeshRenderer meshRenderer2 in this.jointcolor)
+		foreach (MeshRenderer meshRenderer in this.jointcolor)
 		{
-			meshRenderer2.material = this.altschemes[this.currcolor].jointcolor;
+			meshRenderer.material = this.altschemes[this.currcolor].jointcolor;
 		}
-		foreach (MeshRenderer meshRenderer3 in this.armorcolor)
+		foreach (MeshRenderer meshRenderer in this.armorcolor)
 		{
-			meshRenderer3.material = this.altschemes[this.currcolor].armorcolor;
+			meshRenderer.material = this.altschemes[this.currcolor].armorcolor;
 		}
 	}
 
@@ -69,7 +69,7 @@ public class ColorSchemes : MonoBehaviour
 		// materials joins no list. The checks run in the order base, trim, joint, armor, so the
 		// first match wins.
 		this.meshrenderers = this.meshRoot.GetComponentsInChildren<MeshRenderer>(true);
-		for (int i = 0; i < (int)this.meshrenderers.Length; i++)
+		for (int i = 0; i < this.meshrenderers.Length; i++)
 		{
 			if (this.meshrenderers[i].sharedMaterial == this.basescheme.basecolor)
 			{
@@ -102,14 +102,13 @@ public class ColorSchemes : MonoBehaviour
 			this.currcolor--;
 			if (this.currcolor < 0)
 			{
-				this.currcolor = (int)this.altschemes.Length - 1;
+				this.currcolor = this.altschemes.Length - 1;
 			}
 		}
 		else
 		{
-			ColorSchemes colorScheme = this;
-			colorScheme.currcolor = colorScheme.currcolor + 1;
-			if (this.currcolor > (int)this.altschemes.Length - 1)
+			this.currcolor++;
+			if (this.currcolor > this.altschemes.Length - 1)
 			{
 				this.currcolor = 0;
 			}

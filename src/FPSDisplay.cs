@@ -22,10 +22,9 @@ public class FPSDisplay : MonoBehaviour
 
 	private void DisplayTime()
 	{
-		float single = this.deltaTime * 1000f;
-		float single1 = 1f / this.deltaTime;
-		string str = string.Format("{0:0.0} ms ({1:0.} fps)", single, single1);
-		this.fpsdisplaytext.text = str;
+		float msec = this.deltaTime * 1000f;
+		float fps = 1f / this.deltaTime;
+		this.fpsdisplaytext.text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
 	}
 
 	private void Update()

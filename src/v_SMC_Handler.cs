@@ -25,14 +25,13 @@ public class V_SMC_Handler : MonoBehaviour
 		if (Input.GetKeyDown(KeyCode.Mouse1))
 		{
 			// The index wraps after the last sprite: with three sprites it goes 0, 1, 2, 0.
-			if (this.curCrossHair >= (int)this.crossHairs.Length - 1)
+			if (this.curCrossHair >= this.crossHairs.Length - 1)
 			{
 				this.curCrossHair = 0;
 			}
 			else
 			{
-				int num = this.curCrossHair;
-				this.curCrossHair = num + 1;
+				this.curCrossHair++;
 			}
 		}
 		base.GetComponent<Image>().sprite = this.crossHairs[this.curCrossHair];
