@@ -49,9 +49,8 @@ public class aiB_Aim : aiBase
 		}
 		float x = this.aimTargetPosition.x - this.subRotObj.transform.position.x;
 		float y = this.aimTargetPosition.y - this.subRotObj.transform.position.y;
-		float single = this.aimTargetPosition.z - this.subRotObj.transform.position.z;
-		Vector3 vector3 = new Vector3(x, y, single);
-		this.v = this.subRotObj.transform.InverseTransformDirection(vector3);
+		float z = this.aimTargetPosition.z - this.subRotObj.transform.position.z;
+		this.v = this.subRotObj.transform.InverseTransformDirection(new Vector3(x, y, z));
 		this.Turn();
 	}
 

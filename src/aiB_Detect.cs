@@ -86,7 +86,7 @@ public class aiB_Detect : MonoBehaviour
 		{
 			this.aimer.aimTarget = m.transform;
 		}
-		for (int i = 0; i < (int)this.shooters.Length; i++)
+		for (int i = 0; i < this.shooters.Length; i++)
 		{
 			this.shooters[i].targetedMateriel = m;
 		}
@@ -105,7 +105,7 @@ public class aiB_Detect : MonoBehaviour
 		this.enemydd.Clear();
 		this.allydd.Clear();
 		Collider[] colliderArray = Physics.OverlapSphere(lookloc.position, this.scanrange, this.layerMask);
-		for (int i = 0; i < (int)colliderArray.Length; i++)
+		for (int i = 0; i < colliderArray.Length; i++)
 		{
 			if (colliderArray[i].gameObject.activeInHierarchy)
 			{
@@ -131,7 +131,7 @@ public class aiB_Detect : MonoBehaviour
 		// Only enemies whose materiel is nearer than scanrange count. With enemies at 30 and 20
 		// and a scanrange of 50, the target is set to the one at 30 and then to the one at 20. If
 		// enemies exist but none is that near, the previous target stays.
-		float single = this.scanrange;
+		float closest = this.scanrange;
 		if (this.enemydd.Count == 0)
 		{
 			this.SetTarget(null);
@@ -143,13 +143,12 @@ public class aiB_Detect : MonoBehaviour
 			{
 				continue;
 			}
-			Transform transforms = damageDealer.materiel.transform;
-			float single1 = Vector3.Distance(lookloc.position, transforms.position);
-			if (single1 >= single)
+			float distance = Vector3.Distance(lookloc.position, damageDealer.materiel.transform.position);
+			if (distance >= closest)
 			{
 				continue;
 			}
-			single = single1;
+			closest = distance;
 			this.SetTarget(damageDealer.materiel);
 		}
 	}

@@ -46,7 +46,7 @@ public class aiB_Move : MonoBehaviour
 
 	private void CheckDirs()
 	{
-		for (int i = 0; i < (int)this.dir.Length; i++)
+		for (int i = 0; i < this.dir.Length; i++)
 		{
 			this.dirchecks[i] = this.dir[i].colliding;
 		}
@@ -89,7 +89,7 @@ public class aiB_Move : MonoBehaviour
 			this.v.y = 0f;
 			this.v.Normalize();
 		}
-		bool magnitude = this.v.magnitude > 1f;
+		bool overlong = this.v.magnitude > 1f;
 		// Blocked sensors push sideways. Moving forward, sensor 0 adds 1 to x and sensor 1
 		// subtracts 1; backing up, sensors 2 and 3 do the same. Input (0, 0, 1) with sensor 0
 		// blocked gives lsx 1 and lsy 1.
@@ -115,7 +115,7 @@ public class aiB_Move : MonoBehaviour
 				this.v.x -= 1f;
 			}
 		}
-		if (magnitude)
+		if (overlong)
 		{
 			this.v.Normalize();
 		}
@@ -138,12 +138,12 @@ public class aiB_Move : MonoBehaviour
 
 	private void SetupDirCheck()
 	{
-		for (int i = 0; i < (int)this.dir.Length; i++)
+		for (int i = 0; i < this.dir.Length; i++)
 		{
 			// Sensor i is the i-th child of checkdirs, so checkdirs needs at least four children
 			// that carry an ai_bumbercheck.
 			this.dir[i] = this.checkdirs.GetChild(i).GetComponent<ai_bumbercheck>();
 		}
-		this.dirchecks = new bool[(int)this.dir.Length];
+		this.dirchecks = new bool[this.dir.Length];
 	}
 }

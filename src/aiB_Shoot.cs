@@ -97,8 +97,7 @@ public class aiB_Shoot : MonoBehaviour
 			if (this.currmgburst > 0f)
 			{
 				this.TriggerHeld(true);
-				float currmgburst = this.currmgburst;
-				this.currmgburst = currmgburst - Time.deltaTime;
+				this.currmgburst -= Time.deltaTime;
 				return;
 			}
 			else
@@ -111,8 +110,7 @@ public class aiB_Shoot : MonoBehaviour
 		}
 		if (this.currmgburstdelay > 0f)
 		{
-			float single = this.currmgburstdelay;
-			this.currmgburstdelay = single - Time.deltaTime;
+			this.currmgburstdelay -= Time.deltaTime;
 			return;
 		}
 		else
@@ -184,15 +182,14 @@ public class aiB_Shoot : MonoBehaviour
 		}
 		else
 		{
-			Transform transforms = this.targetedMateriel.transform;
+			Transform target = this.targetedMateriel.transform;
 			// Target speed is the distance moved since the previous step divided by the step time.
 			// Moving 0.05 units in a 0.02 s step gives 2.5, which is under the default
 			// attackthreshold of 3, so the gun fires. oldtargetpos starts at the origin, so the
 			// first reading measures from there.
-			this.targettraveldist = Vector3.Distance(transforms.position, this.oldtargetpos) / Time.deltaTime;
-			Transform transforms1 = this.targetedMateriel.transform;
-			this.oldtargetpos = transforms1.position;
-			this.targetdist = Vector3.Distance(transforms1.position, base.transform.position);
+			this.targettraveldist = Vector3.Distance(target.position, this.oldtargetpos) / Time.deltaTime;
+			this.oldtargetpos = target.position;
+			this.targetdist = Vector3.Distance(target.position, base.transform.position);
 			if (this.targettraveldist <= this.attackthreshold || this.targetdist <= this.tooclose)
 			{
 				this.TriggerHeld(true);

@@ -19,8 +19,8 @@ public class ai_Heli : aiB_Move
 
 	private void FixedUpdate()
 	{
-		Vector3 vector3 = this.moveTarget.position + Vector3.up * this.intentheight;
-		this.disttomovetarget = Vector3.Distance(vector3, this.baseObject.position);
+		Vector3 hoverPoint = this.moveTarget.position + Vector3.up * this.intentheight;
+		this.disttomovetarget = Vector3.Distance(hoverPoint, this.baseObject.position);
 		if (!this.shouldmove || this.disttomovetarget <= this.closeenough)
 		{
 			this.vh = Vector3.zero;
@@ -42,8 +42,7 @@ public class ai_Heli : aiB_Move
 		this.moveinput = this.vh;
 		this.co.lsx = this.vh.x;
 		this.co.lsy = this.vh.z;
-		float single = Mathf.Clamp(this.intentheight - this.co.transform.position.y, 0.1f, 1f);
-		this.co.rt = single;
+		this.co.rt = Mathf.Clamp(this.intentheight - this.co.transform.position.y, 0.1f, 1f);
 	}
 
 	private void MoveToTarget()

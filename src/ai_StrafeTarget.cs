@@ -62,33 +62,33 @@ public class ai_StrafeTarget : MonoBehaviour
 		{
 			return;
 		}
-		Transform transforms = this.detector.targetedMateriel.transform;
+		Transform target = this.detector.targetedMateriel.transform;
 		if (this.decayingorbit)
 		{
-			float single = Vector3.Distance(this.mover.moveTarget.position, transforms.position);
-			this.mover.moveTarget.LookAt(transforms.transform);
+			float distance = Vector3.Distance(this.mover.moveTarget.position, target.position);
+			this.mover.moveTarget.LookAt(target);
 			// Pulls the move target inward by a step that shrinks with distance, then turns it
 			// spinrate degrees per second about the target. With decayrate 10, a distance of 50
 			// and a 0.02 s step, it moves 0.004 units and turns 1 degree.
-			this.mover.moveTarget.Translate(Vector3.forward * Time.deltaTime * this.decayrate / single);
-			this.mover.moveTarget.RotateAround(transforms.position, Vector3.up, this.spinrate * Time.deltaTime);
+			this.mover.moveTarget.Translate(Vector3.forward * Time.deltaTime * this.decayrate / distance);
+			this.mover.moveTarget.RotateAround(target.position, Vector3.up, this.spinrate * Time.deltaTime);
 		}
 		else if (this.tillos)
 		{
 		}
 		else
 		{
-			this.dirs[0] = transforms.position + transforms.forward * this.prefdist;
-			this.dirs[1] = transforms.position + transforms.right * this.prefdist;
-			this.dirs[2] = transforms.position + transforms.right * -this.prefdist;
-			this.dirs[3] = transforms.position + transforms.forward * -this.prefdist;
+			this.dirs[0] = target.position + target.forward * this.prefdist;
+			this.dirs[1] = target.position + target.right * this.prefdist;
+			this.dirs[2] = target.position + target.right * -this.prefdist;
+			this.dirs[3] = target.position + target.forward * -this.prefdist;
 			this.closest = float.PositiveInfinity;
-			for (int i = 0; i < (int)this.dirs.Length; i++)
+			for (int i = 0; i < this.dirs.Length; i++)
 			{
-				float single3 = Vector3.Distance(this.mover.baseObject.position, this.dirs[i]);
-				if (single3 < this.closest)
+				float distance = Vector3.Distance(this.mover.baseObject.position, this.dirs[i]);
+				if (distance < this.closest)
 				{
-					this.closest = single3;
+					this.closest = distance;
 					this.currclosestpos = this.dirs[i];
 					this.closestdir = i;
 				}

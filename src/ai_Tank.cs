@@ -86,8 +86,7 @@ public class ai_Tank : aiBase {
 		co.lsy = v.z;
 	}
 	void Move() {
-		Vector3 v = moveinput;
-		Move(v);
+		Move(moveinput);
 	}
 	void HandleCombat() {
 		TargetAcquisitions();
