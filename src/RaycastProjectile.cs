@@ -73,10 +73,9 @@ public class RaycastProjectile : MonoBehaviour
 		if (this.thiscol.GetType() == typeof(CapsuleCollider))
 		{
 			this.capsule = true;
-			Transform transforms = this.thiscol.transform;
 			// The sweep radius is half the collider object's local x scale, not the collider's own
 			// radius: a scale of 0.4 gives 0.2.
-			this.colradius = transforms.localScale.x / 2f;
+			this.colradius = this.thiscol.transform.localScale.x / 2f;
 		}
 		UnityEngine.Object.Destroy(base.gameObject, this.projdura);
 		this.currentpos = base.transform.position;
@@ -94,29 +93,23 @@ public class RaycastProjectile : MonoBehaviour
 	{
 		// This is the step length for this tick. With projspeed 100 and a 0.02 s step it is 2
 		// units, and the turns below scale with it.
-		float single = this.projspeed * Time.deltaTime;
+		float step = this.projspeed * Time.deltaTime;
 		if (!this.mortar)
 		{
 			if (this.inacc)
 			{
-				Transform localEulerAngles = base.transform;
-				Vector3 vector3 = localEulerAngles.localEulerAngles;
-				Vector3 vector31 = new Vector3(UnityEngine.Random.Range(-this.inaccV, this.inaccV), UnityEngine.Random.Range(-this.inaccH, this.inaccH), 0f);
-				localEulerAngles.localEulerAngles = vector3 + vector31 * single;
+				Vector3 jitter = new Vector3(UnityEngine.Random.Range(-this.inaccV, this.inaccV), UnityEngine.Random.Range(-this.inaccH, this.inaccH), 0f);
+				base.transform.localEulerAngles += jitter * step;
 			}
 		}
 		else
 		{
-			Transform transforms = base.transform;
-			Vector3 vector32 = transforms.localEulerAngles;
-			Vector3 vector33 = Vector3.right;
 			// Adds mortarrate degrees of pitch about local x per unit travelled, tipping the nose
 			// downward: with mortarrate 1 and a 2-unit step that is 2 degrees.
-			transforms.localEulerAngles = vector32 + vector33 * this.mortarrate * single;
+			base.transform.localEulerAngles += Vector3.right * this.mortarrate * step;
 		}
 		this.currentpos = base.transform.position;
-		Transform transforms1 = base.transform;
-		this.forward = this.currentpos + transforms1.forward * single;
+		this.forward = this.currentpos + base.transform.forward * step;
 		this.nextpos = this.forward;
 		this.normalizeddirection = (this.nextpos - this.currentpos).normalized;
 		if (this.drawline)
@@ -126,28 +119,27 @@ public class RaycastProjectile : MonoBehaviour
 		RaycastHit[] raycastHitArray = new RaycastHit[0];
 		if (this.capsule)
 		{
-			Transform transforms2 = this.thiscol.transform;
-			raycastHitArray = Physics.SphereCastAll(transforms2.position, this.colradius, this.normalizeddirection, single, this.layermask);
+			raycastHitArray = Physics.SphereCastAll(this.thiscol.transform.position, this.colradius, this.normalizeddirection, step, this.layermask);
 		}
-		if ((int)raycastHitArray.Length == 0)
+		if (raycastHitArray.Length == 0)
 		{
 			base.transform.position = this.nextpos;
 			return;
 		}
 		// Every branch breaks, so only the first hit in the array is handled.
-		for (int i = 0; i < (int)raycastHitArray.Length; i++)
+		for (int i = 0; i < raycastHitArray.Length; i++)
 		{
-			Vector3 vector3 = raycastHitArray[i].point;
+			Vector3 point = raycastHitArray[i].point;
 			// A sphere that already overlaps a collider at the start of the sweep reports a zero
 			// point, so the explosion uses the current position instead.
-			if (vector3 == Vector3.zero)
+			if (point == Vector3.zero)
 			{
-				vector3 = this.currentpos;
+				point = this.currentpos;
 			}
 			this.buckstop = raycastHitArray[i].collider.GetComponentInParent<buckstop>();
 			if (this.buckstop == null)
 			{
-				this.InstExplosion(vector3);
+				this.InstExplosion(point);
 				break;
 			}
 			else
@@ -155,18 +147,18 @@ public class RaycastProjectile : MonoBehaviour
 				this.otherMateriel = this.buckstop.GetComponentInChildren<d_Materiel>();
 				if (this.otherMateriel == null)
 				{
-					this.InstExplosion(vector3);
+					this.InstExplosion(point);
 					break;
 				}
 				else if (this.otherMateriel == this.antiMateriel.damagedealer.materiel)
 				{
-					this.InstExplosion(vector3);
+					this.InstExplosion(point);
 					break;
 				}
 				else
 				{
 					this.otherMateriel.materielTakeDamage(this.antiMateriel);
-					this.InstExplosion(vector3);
+					this.InstExplosion(point);
 					break;
 				}
 			}
