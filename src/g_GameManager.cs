@@ -162,11 +162,10 @@ public class g_GameManager : MonoBehaviour {
         {
             foreach (p_playerController player in playerControllers)
             {
-                // The cast binds before the addition, so the slot number plus 48 lands on a digit
-                // key: KeyCode.Alpha0 is 48, so myint 3 gives Alpha3. Holding K and pressing 3
-                // kills player 3 at once, and holding R instead respawns them; inactive slots are
-                // included.
-                if (Input.GetKeyDown((KeyCode)player.myint + 48))
+                // The slot number counts up from KeyCode.Alpha0, so myint 3 gives Alpha3. Holding K
+                // and pressing 3 kills player 3 at once, and holding R instead respawns them;
+                // inactive slots are included.
+                if (Input.GetKeyDown(KeyCode.Alpha0 + player.myint))
                 {
                     player.materiel.InstaKill();
                 }
@@ -176,7 +175,7 @@ public class g_GameManager : MonoBehaviour {
         {
             foreach (p_playerController player in playerControllers)
             {
-                if (Input.GetKeyDown((KeyCode)player.myint + 48))
+                if (Input.GetKeyDown(KeyCode.Alpha0 + player.myint))
                     player.co.Respawn();
             }
         }
@@ -546,9 +545,7 @@ public class g_GameManager : MonoBehaviour {
     {
         // Local wall-clock time in 24-hour form, not game time, so timestamps keep moving while
         // the game is paused.
-        System.DateTime myRelease = System.DateTime.Now;
-        string display = myRelease.ToString("HH:mm:ss");
-        return display;
+        return System.DateTime.Now.ToString("HH:mm:ss");
     }
     public void SwitchLPC(int newlpc)
     {
