@@ -100,17 +100,17 @@ public class WeaponSelector : MonoBehaviour {
     void FixedUpdate() {
 
         bool hitsomething = false;
-        RaycastHit[] rh = Physics.RaycastAll(aimLoc.position, aimLoc.forward,maxRange);
-        float f = maxRange;
+        RaycastHit[] hits = Physics.RaycastAll(aimLoc.position, aimLoc.forward,maxRange);
+        float shortest = maxRange;
 
-        for (int i = 0; i < rh.Length; i++) {
+        for (int i = 0; i < hits.Length; i++) {
             // Hits on colliders that share this object's root are skipped.
-            if (rh[i].collider.transform.root != root) {
-                float distance = rh[i].distance;
+            if (hits[i].collider.transform.root != root) {
+                float distance = hits[i].distance;
 
-                if (distance < f) {
-                    closecast = rh[i];
-                    f = distance;
+                if (distance < shortest) {
+                    closecast = hits[i];
+                    shortest = distance;
                 }
                 fcsTarget.position = closecast.point;
                 hitsomething = true;

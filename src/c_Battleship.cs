@@ -58,13 +58,11 @@ public class c_Battleship : ControlledObj {
     void Start() {
         materiel.FullHealth();
 
-        d_wep_Gun[] x = GetComponentsInChildren<d_wep_Gun>(true);
-        foreach (d_wep_Gun wep in x) {
+        foreach (d_wep_Gun wep in GetComponentsInChildren<d_wep_Gun>(true)) {
             wep.myDamageDealer = GetComponentInParent<DamageDealer>();
         }
 
-        c_Turret[] y = GetComponentsInChildren<c_Turret>(true);
-        foreach (c_Turret cturr in y) {
+        foreach (c_Turret cturr in GetComponentsInChildren<c_Turret>(true)) {
             cturr.dd = GetComponentInParent<DamageDealer>();
         }
 

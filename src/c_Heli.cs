@@ -30,11 +30,11 @@ public class c_Heli : ControlledObj {
     void Awake() {
         materiel = GetComponentInChildren<d_Materiel>();
         rgbdy = GetComponent<Rigidbody>();
-        d_wep_Gun[] a = GetComponentsInChildren<d_wep_Gun>();
-        mgL = a[0];
-        mgR = a[1];
-        rkL = a[2];
-        rkR = a[3];
+        d_wep_Gun[] guns = GetComponentsInChildren<d_wep_Gun>();
+        mgL = guns[0];
+        mgR = guns[1];
+        rkL = guns[2];
+        rkR = guns[3];
 
         mgL.velomod = mgR.velomod = velomod;
         rkL.velomod = rkR.velomod = velomod;

@@ -45,7 +45,7 @@ public class c_Mech : ControlledObj {
 
     public bool logBoonRolls;
 
-    float f = 1;
+    float boonSpread = 1;
 
     public GameObject[] onDestruct;
 
@@ -223,7 +223,7 @@ public class c_Mech : ControlledObj {
 
         Transform ragtransform = new GameObject().transform;
         ragtransform.name = dd.ddName + "RD";
-        GameObject ragdoll = Mimic(ragdollRoot, ragtransform);
+        Mimic(ragdollRoot, ragtransform);
 
         Rigidbody[] ragbodies = ragtransform.GetComponentsInChildren<Rigidbody>();
         foreach (Rigidbody b in ragbodies) {
@@ -288,7 +288,7 @@ public class c_Mech : ControlledObj {
     }
 
     Vector3 randomloc() {
-        return transform.position + new Vector3(Random.Range(-f, f), 0, Random.Range(-f, f));
+        return transform.position + new Vector3(Random.Range(-boonSpread, boonSpread), 0, Random.Range(-boonSpread, boonSpread));
 
     }
     GameObject spawnboon(int i) {

@@ -25,9 +25,9 @@ public class c_Tank : ControlledObj {
     void Awake() {
         rgbdy = GetComponent<Rigidbody>();
         materiel = GetComponentInChildren<d_Materiel>();
-        d_wep_Gun[] a = GetComponentsInChildren<d_wep_Gun>();
-        cannon = a[0];
-        mg = a[1];
+        d_wep_Gun[] guns = GetComponentsInChildren<d_wep_Gun>();
+        cannon = guns[0];
+        mg = guns[1];
         cannon.velomod = mg.velomod = velomod;
 
     }

@@ -52,15 +52,15 @@ public class d_Materiel : MonoBehaviour {
             switch (am.type)
             {
                 case d_antiMateriel.projType.bullet:
-                    damage = (((float)basehull) / bulletstokill)*mod;
+                    damage = (basehull / bulletstokill)*mod;
                     break;
 
                 case d_antiMateriel.projType.cannon:
-                    damage = (((float)basehull) / cannontokill)*mod;
+                    damage = (basehull / cannontokill)*mod;
                     break;
 
                 case d_antiMateriel.projType.rocket:
-                    damage = (((float)basehull) / rocketstokill)*mod;
+                    damage = (basehull / rocketstokill)*mod;
                     break;
 
                 case d_antiMateriel.projType.knife:
@@ -71,7 +71,7 @@ public class d_Materiel : MonoBehaviour {
                             damage = hull + 999f;
                             break;
                         }
-                        damage = (((float)basehull) / bladesecondstokill * Time.deltaTime)*mod;
+                        damage = (basehull / bladesecondstokill * Time.deltaTime)*mod;
                     }
                     break;
             }
@@ -103,7 +103,6 @@ public class d_Materiel : MonoBehaviour {
     void Die()
     {
         dead = true;
-        Quaternion rot = Quaternion.FromToRotation(Vector3.up, Vector3.up);
         if (subobj)
         {
             smokin.SetActive(true);
@@ -151,9 +150,9 @@ public class d_Materiel : MonoBehaviour {
     {
         hull += i;
 
-        float col = maxhull * g_GameManager.gm.basehullmulti + maxhull * g_GameManager.gm.overhullmulti;
-        if (hull > col)
-            hull = col;
+        float cap = maxhull * g_GameManager.gm.basehullmulti + maxhull * g_GameManager.gm.overhullmulti;
+        if (hull > cap)
+            hull = cap;
         thisMaterielDamageDealer.callMaterielChange(this);
     }
 }

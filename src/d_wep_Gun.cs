@@ -207,7 +207,7 @@ public class d_wep_Gun : Weapon
     {
         if (currAmmo <= 0)
             return;
-        Rigidbody proj = Instantiate(projectile, Spawn.transform.position, Spawn.transform.rotation, g_GameManager.gm.LiveFire) as Rigidbody;
+        Rigidbody proj = Instantiate(projectile, Spawn.transform.position, Spawn.transform.rotation, g_GameManager.gm.LiveFire);
         proj.GetComponent<RaycastProjectile>().projspeed *= velomod;
         var am = proj.GetComponent<d_antiMateriel>();
         am.damagedealer = myDamageDealer;
@@ -220,7 +220,7 @@ public class d_wep_Gun : Weapon
         //cannon shell
         if (Shell)
         {
-            Rigidbody shell = Instantiate(Shell, ejectPort.transform.position, ejectPort.transform.rotation, g_GameManager.gm.casingCollector) as Rigidbody;
+            Rigidbody shell = Instantiate(Shell, ejectPort.transform.position, ejectPort.transform.rotation, g_GameManager.gm.casingCollector);
             Vector3 velocity = ejectPort.up;
             velocity.z += UnityEngine.Random.Range(-ejectvarianc,ejectvarianc);
             shell.velocity = velocity * ejectForce;

@@ -120,8 +120,8 @@ public class p_UIandCam : MonoBehaviour {
 		scoreText.text = s;
 	}
 
-	public void ToggleChambered (bool ya) {
-		chambered.isOn = ya;
+	public void ToggleChambered (bool rechambered) {
+		chambered.isOn = rechambered;
 	}
 	
 	public void ChangeWepText(string s) {
@@ -140,11 +140,10 @@ public class p_UIandCam : MonoBehaviour {
 		//ugly hack for archer point
 		if (i == 0) {i = 1;}
 
-		var mat = minimapimage;
 		var tex = minimaps[i-1];
 
 		uavcam.targetTexture = tex;
-		mat.texture = tex;
+		minimapimage.texture = tex;
 
 		//set map layer
 		var layer = i+9; //because base layer is 9
